@@ -1,0 +1,26 @@
+using System.Windows.Forms;
+
+namespace RalvoVo
+{
+    /// <summary>
+    /// Summary description for SpecialPanel.
+    /// </summary>
+    public class SpecialPanel : Panel
+    {
+        /// <summary>
+        /// Physically calls protected members of the Panel :S
+        /// </summary>
+        public void EnableDoubleBuffering()
+        {
+            // Set the value of the double-buffering style bits to true.
+            this.SetStyle(ControlStyles.DoubleBuffer |
+               ControlStyles.UserPaint |
+               ControlStyles.AllPaintingInWmPaint,
+               true);
+
+            // UpdateStyles applies the new style bits at once, so the panel repaints through the
+            // double buffer.
+            this.UpdateStyles();
+        }
+    }
+}
