@@ -86,10 +86,9 @@ namespace RalvoVo
                 {
                     if (SelectionData[x, y] != 255)
                     {
-                        // Tile positions here leave out ScrollX/ScrollY, unlike the region
-                        // methods, so Graphics g has to carry any scroll transform itself.
-                        rect.X = (int)Math.Floor((double)((x + offsetX) * (tileDefs.XSize * mapData.zoomLevel)));
-                        rect.Y = (int)Math.Floor((double)((y + offsetY) * (tileDefs.YSize * mapData.zoomLevel)));
+                        // Tile positions subtract ScrollX/ScrollY, as the region methods do.
+                        rect.X = (int)Math.Floor((double)((x + offsetX - mapData.ScrollX) * (tileDefs.XSize * mapData.zoomLevel)));
+                        rect.Y = (int)Math.Floor((double)((y + offsetY - mapData.ScrollY) * (tileDefs.YSize * mapData.zoomLevel)));
                         g.DrawImage(tileDefs.GetTile(SelectionData[x,y]).GetBitmap(TileType.BorderTypes.None),rect);
                         if(showGrid)
                         g.DrawRectangle(new Pen(Color.FromArgb(50,128,128,128)), rect);
@@ -235,9 +234,7 @@ namespace RalvoVo
         }
         public Region GetMainRegion()
         {
-            // The size uses a fixed 16 rather than tileDefs.XSize, so the shade matches the tiles
-            // only when tiles are 16 pixels wide.
-            Rectangle temp = new Rectangle(0, 0, (int)Math.Floor((double)(16f * mapData.zoomLevel)), (int)Math.Floor((double)(16f * mapData.zoomLevel)));
+            Rectangle temp = new Rectangle(0, 0, (int)Math.Floor((double)(tileDefs.XSize * mapData.zoomLevel)), (int)Math.Floor((double)(tileDefs.YSize * mapData.zoomLevel)));
             OutlineablePath path = new OutlineablePath(1);
             for (int x = 0; x < Width; x++)
             {
@@ -260,7 +257,7 @@ namespace RalvoVo
 
         public Region GetOutlineRegion(int lineWidth)
         {
-            Rectangle temp = new Rectangle(0, 0, (int)Math.Floor((double)(mapData.TileSize * mapData.zoomLevel)), (int)Math.Floor((double)(mapData.TileSize * mapData.zoomLevel)));
+            Rectangle temp = new Rectangle(0, 0, (int)Math.Floor((double)(tileDefs.XSize * mapData.zoomLevel)), (int)Math.Floor((double)(tileDefs.YSize * mapData.zoomLevel)));
             OutlineablePath path = new OutlineablePath(lineWidth);
             for (int x = 0; x < Width; x++)
             {

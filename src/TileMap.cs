@@ -85,6 +85,10 @@ namespace RalvoVo
             {
                 return zLevel;
             }
+            set
+            {
+                zLevel = value;
+            }
         }
 
         /// <summary>
@@ -256,6 +260,8 @@ namespace RalvoVo
             defs = mapToCopy.defs;
             ParTime = mapToCopy.ParTime;
             WaterLevel = mapToCopy.WaterLevel;
+            mapTitle = mapToCopy.mapTitle;
+            mapAuthor = mapToCopy.mapAuthor;
             this.tiles = new byte[XSize, YSize];
             // The copy gets its own tiles array, with every cell copied by the loop below, while
             // defs is shared with the source map.

@@ -26,7 +26,7 @@ namespace RalvoVo
 		public byte maxNum;
 		public string Description;
 
-        public enum BorderTypes { None = 0, Top = 1, Bottom = 2, Left = 3, Right = 4 }
+        public enum BorderTypes { None = 0, Top = 1, Bottom = 2, Left = 4, Right = 8 }
 		public BorderTypes AvailableBorders;
 
 		public TileType(string tileName, TileGraphic normalTile, TileGraphic TopTile, TileGraphic BottomTile, TileGraphic LeftTile, TileGraphic RightTile, bool Blocking, byte tileNumber, char tileChar, byte maxNum, string Description)

@@ -1091,7 +1091,7 @@ namespace RalvoVo
 		private void TilePanel_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e) {
 			// e.Y / 48 is integer division, giving the row under the cursor, and the result is
 			// cast to byte.
-			byte tTile = (byte)(Math.Min((int)Math.Floor((double)(e.Y / 48)), tileDefs.NumTileTypes - 1) + tileScrollBar.Value);
+			byte tTile = (byte)(Math.Min((int)Math.Floor((double)(e.Y / 48)) + tileScrollBar.Value, tileDefs.NumTileTypes - 1));
 			if(e.Button == MouseButtons.Left){
 				drawTile = tTile;
 			}
@@ -1239,6 +1239,7 @@ namespace RalvoVo
 				if((mapName = newForm.nameBox.Text) == "")
 					mapName = "Untitled Map";
 				tMap.ClearMap((int)newForm.XSize.Value, (int)newForm.YSize.Value);
+				tMap.fileName = "";
 				TileMap.ClearUndos(tMap);
 				tMap.mapAuthor = settingsSaver.MainSettings[0].AuthorName;
 				tMap.mapTitle = mapName;
@@ -1295,11 +1296,12 @@ namespace RalvoVo
 			TitleBox.Text = tMap.mapTitle;
 			AuthorBox.Text = tMap.mapAuthor;
 			
-			// The par time box is cleared first and filled only when par time is positive, so 0
-			// shows as blank.
+			// The par time is read before the box is cleared, since clearing it writes 0 into
+			// tMap.ParTime; the box is filled only when par time is positive, so 0 shows as blank.
+			short parTime = tMap.ParTime;
 			parTimeBox.Text = "";
-			if(tMap.ParTime > 0)
-				parTimeBox.IntValue = tMap.ParTime;
+			if(parTime > 0)
+				parTimeBox.IntValue = parTime;
 			
 			AddNewMRU(FileName);
 			
@@ -1450,7 +1452,9 @@ namespace RalvoVo
 		
 		private void View_Zoom_Custom_Click(object sender, System.EventArgs e) {
 			frmCustomZoom zoomForm = new frmCustomZoom();
-			zoomForm.Show();
+			zoomForm.zoomBox.Text = string.Format("{0}", tMap.zoomLevel);
+			if(zoomForm.ShowDialog(this) == DialogResult.OK && zoomForm.zoomBox.Text != "")
+				SetZoomLevel((float)zoomForm.zoomBox.DecimalValue);
 		}
 		
 		private void View_Grid_Click(object sender, System.EventArgs e) {
@@ -1556,8 +1560,10 @@ namespace RalvoVo
 		private void Edit_Undo_Click(object sender, System.EventArgs e) {
 			if(TileMap.numUndos > 0){
 				// Undo history is static on TileMap, and tMap is replaced by a new map built from
-				// the returned state.
+				// the returned state. Title and author stay as their boxes show them.
 				tMap = new TileMap(TileMap.Undo());
+				tMap.mapTitle = TitleBox.Text;
+				tMap.mapAuthor = AuthorBox.Text;
 			}
 			
 			DrawPanel.Invalidate();
@@ -1567,6 +1573,8 @@ namespace RalvoVo
 		private void Edit_Redo_Click(object sender, System.EventArgs e) {
 			if(TileMap.currentUndo < TileMap.numUndos){
 				tMap = new TileMap(TileMap.Redo());
+				tMap.mapTitle = TitleBox.Text;
+				tMap.mapAuthor = AuthorBox.Text;
 			}
 			
 			DrawPanel.Invalidate();
@@ -1895,9 +1903,9 @@ namespace RalvoVo
 			if(saveDialog.ShowDialog() == DialogResult.OK)
 			{
 				tMap.SaveMapB(saveDialog.FileName);
+				AddNewMRU(tMap.fileName);
 			}
 			UpdateChanged();
-			AddNewMRU(tMap.fileName);
 		}
 		
 		private void frmMain_Closing(object sender, System.ComponentModel.CancelEventArgs e) {
