@@ -272,7 +272,9 @@ namespace RalvoVo
                 }
             }
 
-            return new Region(path.OutlineRegion.GetRegionData());
+            // OutlineRegion is already a new Region; rebuilt from its data, the band would be
+            // lost under Mono's libgdiplus.
+            return path.OutlineRegion;
 
         }
     }

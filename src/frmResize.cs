@@ -320,7 +320,6 @@ namespace RalvoVo
             // 
             // btnOK
             // 
-            this.btnOK.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.btnOK.ImeMode = System.Windows.Forms.ImeMode.NoControl;
             this.btnOK.Location = new System.Drawing.Point(128, 152);
             this.btnOK.Name = "btnOK";
@@ -442,7 +441,9 @@ namespace RalvoVo
 		{
 			newXSize = xSizeBox.IntValue;
 			newYSize = ySizeBox.IntValue;
-			this.Close();
+			// DialogResult is set only now: under Mono, setting it runs frmResize_Closing at once,
+			// which must see the new size.
+			DialogResult = DialogResult.OK;
 		}
 
 		private void frmResize_Closing(object sender, System.ComponentModel.CancelEventArgs e)

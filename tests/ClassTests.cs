@@ -234,8 +234,12 @@ namespace RalvoVo.Tests
 				g.Clear(Color.White);
 				selection.Draw(g, false, false);
 				Assert.AreEqual(new RectangleF(24, 16, 48, 16), selection.GetMainRegion().GetBounds(g));
-				Assert.AreEqual(new RectangleF(23, 15, 50, 18), selection.GetOutlineRegion(1).GetBounds(g));
 			}
+			Region outline = selection.GetOutlineRegion(1);
+			Assert.IsTrue(outline.IsVisible(23, 24));
+			Assert.IsTrue(outline.IsVisible(72, 24));
+			Assert.IsTrue(outline.IsVisible(30, 32));
+			Assert.IsFalse(outline.IsVisible(30, 24));
 			Assert.Greater(b.GetPixel(30, 24).R, 200);
 			Assert.Less(b.GetPixel(30, 24).G, 60);
 			Assert.AreEqual(Color.White.ToArgb(), b.GetPixel(90, 24).ToArgb());

@@ -196,6 +196,7 @@ namespace RalvoVo.Tests
 			Click(editor, "File_SaveB_Click");
 			Assert.IsTrue(asked);
 			Assert.AreEqual(before, File.ReadAllBytes(path));
+			Assert.AreEqual(path, Get<MenuItem[]>(editor, "MRUMenuItems")[0].Text);
 
 			OnDialog(delegate(Form d) { Press(d, "Cancel"); });
 			Click(editor, "File_New_Click");
@@ -247,6 +248,7 @@ namespace RalvoVo.Tests
 			string path = MakeMap("save.ram", 0);
 			Open(path);
 			Paint(editor, 5, 6);
+			MoveTo(editor, 0, 0, MouseButtons.None);
 			StringAssert.EndsWith("save.ram* - Rudolf AvengEd", editor.Text);
 			Click(editor, "File_SaveB_Click");
 			StringAssert.EndsWith("save.ram - Rudolf AvengEd", editor.Text);
@@ -405,8 +407,8 @@ namespace RalvoVo.Tests
 			Click(editor, "View_Zoom_3_Click");
 			Click(editor, "View_Grid_Click");
 			Key(editor, "frmMain_KeyDown", Keys.F);
-			Get<TextBox>(editor, "AuthorBox").Text = "Ann";
 			Open(path);
+			Get<TextBox>(editor, "AuthorBox").Text = "Ann";
 			Stop(editor);
 
 			editor = Start();

@@ -104,23 +104,27 @@ namespace RalvoVo.Tests
 		}
 
 		/// <summary>
-		/// Runs act on the next modal dialog, once its own message loop runs.
+		/// Runs act on the next modal dialog, once its own message loop has run a tick with it
+		/// shown, so that its Load is over.
 		/// </summary>
 		public static void OnDialog(Action<Form> act)
 		{
 			Timer timer = new Timer();
+			Form seen = null;
 			timer.Interval = 50;
 			timer.Tick += delegate
 			{
 				foreach (Form f in new ArrayList(Application.OpenForms))
 				{
-					if (f.Modal && f.Visible)
+					if (f.Modal && f.Visible && f == seen)
 					{
 						timer.Stop();
 						timer.Dispose();
 						act(f);
 						return;
 					}
+					if (f.Modal && f.Visible)
+						seen = f;
 				}
 			};
 			timer.Start();
