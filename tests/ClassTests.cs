@@ -163,12 +163,13 @@ namespace RalvoVo.Tests
 			TileMap map = new TileMap(2, 2, defs);
 			TileMap.ClearUndos(map);
 			map[0, 0] = 1;
+			map.mapTitle = "Cave";
 			TileMap.AddUndoLevel(map);
 			map[0, 0] = 2;
 			TileMap.AddUndoLevel(map);
 			map[0, 0] = 4;
 
-			Assert.AreEqual(1, TileMap.Undo()[0, 0]);
+			Assert.AreEqual("Cave", TileMap.Undo().mapTitle);
 			Assert.AreEqual(0, TileMap.Undo()[0, 0]);
 			Assert.IsNull(TileMap.Undo());
 			Assert.AreEqual(1, TileMap.Redo()[0, 0]);
