@@ -22,5 +22,22 @@ namespace RalvoVo
             // double buffer.
             this.UpdateStyles();
         }
+
+        /// <summary>
+        /// Arrow keys are input for the panel, so they reach the form's KeyDown, which scrolls
+        /// the map with them, instead of moving the focus to another control.
+        /// </summary>
+        protected override bool IsInputKey(Keys keyData)
+        {
+            switch (keyData)
+            {
+                case Keys.Up:
+                case Keys.Down:
+                case Keys.Left:
+                case Keys.Right:
+                    return true;
+            }
+            return base.IsInputKey(keyData);
+        }
     }
 }

@@ -358,6 +358,7 @@ namespace RalvoVo.Tests
 		[Test]
 		public void ArrowKeysScrollAndUpAtTheTopBeeps()
 		{
+			Assert.IsTrue((bool)Call(Get<Control>(editor, "DrawPanel"), "IsInputKey", Keys.Up));
 			Click(editor, "View_Zoom_4_Click");
 			Key(editor, "frmMain_KeyDown", Keys.Down);
 			Key(editor, "frmMain_KeyDown", Keys.Right);
