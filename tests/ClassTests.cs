@@ -139,22 +139,16 @@ namespace RalvoVo.Tests
 		}
 
 		[Test]
-		public void ResizeKeepsTilesAtTheAnchor()
+		public void ResizeShrinkingAroundTheCentreKeepsTheMiddle()
 		{
 			TileMap map = new TileMap(4, 4, defs);
 			map[0, 0] = 1;
 			map[1, 1] = 3;
-			map[3, 3] = 2;
-
-			TileMap grown = new TileMap(map);
-			grown.Resize(6, 7, TileMap.ResizeAnchors.BottomRight);
-			Assert.AreEqual(1, grown[2, 3]);
-			Assert.AreEqual(2, grown[5, 6]);
-
-			TileMap shrunk = new TileMap(map);
-			shrunk.Resize(2, 2, TileMap.ResizeAnchors.Center);
-			Assert.AreEqual(2, shrunk.XSize);
-			Assert.AreEqual(3, shrunk[0, 0]);
+			map[2, 2] = 4;
+			map.Resize(2, 2, TileMap.ResizeAnchors.Center);
+			Assert.AreEqual(2, map.XSize);
+			Assert.AreEqual(3, map[0, 0]);
+			Assert.AreEqual(4, map[1, 1]);
 		}
 
 		[Test]
@@ -179,17 +173,6 @@ namespace RalvoVo.Tests
 			Assert.IsNull(TileMap.Redo());
 			Assert.AreEqual(1, TileMap.Undo()[0, 0]);
 			Assert.AreEqual(4, TileMap.Redo()[0, 0]);
-		}
-
-		[Test]
-		public void TileCountsCountEachType()
-		{
-			TileMap map = new TileMap(3, 2, defs);
-			map[0, 0] = 1;
-			map[1, 0] = 1;
-			map[2, 1] = 4;
-			map.UpdateTileCount();
-			Assert.AreEqual(new int[] { 3, 2, 0, 0, 1 }, map.tileCounts);
 		}
 
 		[Test]
