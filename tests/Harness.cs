@@ -19,7 +19,7 @@ namespace RalvoVo.Tests
 		/// <summary>
 		/// Makes a new working folder that holds the shipped TileDefs.txt and Tiles.png.
 		/// </summary>
-		public static string NewFolder()
+		public static void NewFolder()
 		{
 			string bin = Path.GetDirectoryName(typeof(frmMain).Assembly.Location);
 			string folder = Path.Combine(Path.GetTempPath(), "ralvovo-" + Guid.NewGuid().ToString("N"));
@@ -27,7 +27,6 @@ namespace RalvoVo.Tests
 			File.Copy(Path.Combine(bin, "TileDefs.txt"), Path.Combine(folder, "TileDefs.txt"));
 			File.Copy(Path.Combine(bin, "Tiles.png"), Path.Combine(folder, "Tiles.png"));
 			Environment.CurrentDirectory = folder;
-			return folder;
 		}
 
 		public static frmMain Start()
