@@ -1245,6 +1245,7 @@ namespace RalvoVo
 				tMap.mapTitle = mapName;
 
 				UpdateUndoRedo();
+				UpdateTileCountBox();
 				
 				UpdateScrollbars();
 				UpdateInfoPanel();
@@ -1560,10 +1561,12 @@ namespace RalvoVo
 		private void Edit_Undo_Click(object sender, System.EventArgs e) {
 			if(TileMap.numUndos > 0){
 				// Undo history is static on TileMap, and tMap is replaced by a new map built from
-				// the returned state. Title and author stay as their boxes show them.
+				// the returned state. Title, author and zoom stay as the editor shows them.
 				tMap = new TileMap(TileMap.Undo());
 				tMap.mapTitle = TitleBox.Text;
 				tMap.mapAuthor = AuthorBox.Text;
+				SetZoomLevel(settingsSaver.MainSettings[0].ZoomLevel);
+				UpdateTileCountBox();
 			}
 			
 			DrawPanel.Invalidate();
@@ -1575,6 +1578,8 @@ namespace RalvoVo
 				tMap = new TileMap(TileMap.Redo());
 				tMap.mapTitle = TitleBox.Text;
 				tMap.mapAuthor = AuthorBox.Text;
+				SetZoomLevel(settingsSaver.MainSettings[0].ZoomLevel);
+				UpdateTileCountBox();
 			}
 			
 			DrawPanel.Invalidate();

@@ -155,26 +155,26 @@ namespace RalvoVo.Tests
 		}
 
 		[Test]
-		public void UndoAndRedoRestoreTilesAndSaveKeepsTitleAndAuthor()
+		public void UndoAndRedoFromAFreshStartRestoreTilesAndCountsAndKeepZoomTitleAndAuthor()
 		{
-			string path = MakeMap("undo.ram", 0);
-			Open(path);
 			Get<TextBox>(editor, "TitleBox").Text = "Cave";
 			Get<TextBox>(editor, "AuthorBox").Text = "Ann";
 			Paint(editor, 7, 7);
 
 			Click(editor, "Edit_Undo_Click");
 			Assert.AreEqual(0, Map(editor)[7, 7]);
-			Click(editor, "File_SaveB_Click");
-			Assert.AreEqual("Cave", Saved(path).mapTitle);
-			Assert.AreEqual("Ann", Saved(path).mapAuthor);
+			Assert.AreEqual(1f, Map(editor).zoomLevel);
+			StringAssert.Contains("Ground: 0\r\n", Get<TextBox>(editor, "countBox").Text);
+			Assert.AreEqual("Cave", Map(editor).mapTitle);
+			Assert.AreEqual("Ann", Map(editor).mapAuthor);
 
+			Click(editor, "View_Zoom_2_Click");
 			Click(editor, "Edit_Redo_Click");
 			Assert.AreEqual(1, Map(editor)[7, 7]);
-			Click(editor, "File_SaveB_Click");
-			Assert.AreEqual(1, Saved(path)[7, 7]);
-			Assert.AreEqual("Cave", Saved(path).mapTitle);
-			Assert.AreEqual("Ann", Saved(path).mapAuthor);
+			Assert.AreEqual(2f, Map(editor).zoomLevel);
+			StringAssert.Contains("Ground: 1\r\n", Get<TextBox>(editor, "countBox").Text);
+			Assert.AreEqual("Cave", Map(editor).mapTitle);
+			Assert.AreEqual("Ann", Map(editor).mapAuthor);
 		}
 
 		[Test]
@@ -189,6 +189,7 @@ namespace RalvoVo.Tests
 			Assert.AreEqual(10, Map(editor).XSize);
 			Assert.AreEqual(8, Map(editor).YSize);
 			Assert.AreEqual(0, Map(editor)[3, 3]);
+			StringAssert.Contains("Start: 0\r\n", Get<TextBox>(editor, "countBox").Text);
 			StringAssert.StartsWith("Cave", editor.Text);
 
 			bool asked = false;
@@ -279,6 +280,14 @@ namespace RalvoVo.Tests
 			Assert.AreEqual(30, Map(editor).YSize);
 			Assert.AreEqual(2, Map(editor)[10, 10]);
 			Assert.AreEqual(1, TileMap.numUndos);
+
+			// Undone while scrolled past the restored width, the scroll bar fits the 40 columns.
+			Click(editor, "View_Zoom_4_Click");
+			HScrollBar bar = Get<HScrollBar>(editor, "hScrollBar1");
+			bar.Value = bar.Maximum;
+			Click(editor, "Edit_Undo_Click");
+			Assert.AreEqual(40, Map(editor).XSize);
+			Assert.AreEqual(40 - Get<int>(editor, "displayableTileWidth") + 1, bar.Maximum);
 		}
 
 		[Test]
