@@ -74,6 +74,8 @@ namespace RalvoVo
 
 			mainRegion.Union(tempPath);
 			wideRegion.Union(widerTempPath);
+			tempPath.Dispose();
+			widerTempPath.Dispose();
 		}
 
 		/// <summary>

@@ -91,7 +91,8 @@ namespace RalvoVo
                         rect.Y = (int)Math.Floor((double)((y + offsetY - mapData.ScrollY) * (tileDefs.YSize * mapData.zoomLevel)));
                         g.DrawImage(tileDefs.GetTile(SelectionData[x,y]).GetBitmap(TileType.BorderTypes.None),rect);
                         if(showGrid)
-                        g.DrawRectangle(new Pen(Color.FromArgb(50,128,128,128)), rect);
+                        using (Pen gridPen = new Pen(Color.FromArgb(50,128,128,128)))
+                            g.DrawRectangle(gridPen, rect);
                     }
                 }
             }
@@ -99,9 +100,15 @@ namespace RalvoVo
             // outline stripes appear to march.
             HatchBrush brush = new HatchBrush(HatchStyle.DarkUpwardDiagonal, (ToggleAnts ? Color.Black :
                 Color.White), (ToggleAnts ? Color.White : Color.Black));
-            g.FillRegion(brush, GetOutlineRegion(1));
+            Region outline = GetOutlineRegion(1);
+            g.FillRegion(brush, outline);
             SolidBrush brush2 = new SolidBrush(Color.FromArgb(20, 0, 0, 20));
-            g.FillRegion(brush2, GetMainRegion());
+            Region main = GetMainRegion();
+            g.FillRegion(brush2, main);
+            brush.Dispose();
+            brush2.Dispose();
+            outline.Dispose();
+            main.Dispose();
         }
         /// <summary>
         /// Takes map coordinates; the caller must pass a point inside the selection, since the

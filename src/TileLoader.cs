@@ -127,7 +127,7 @@ namespace RalvoVo
 			// Linear search over the loaded tiles. When several tiles share a character, the
 			// lowest tile number wins.
 			for (int i=0;i<NumTileTypes;i++) {
-				if (TileTypes[i].tileChar == findChar)
+				if (TileTypes[i] != null && TileTypes[i].tileChar == findChar)
 					return TileTypes[i];
 			}
 			return null;
@@ -197,6 +197,7 @@ namespace RalvoVo
 						new Rectangle(0,0,theWidth,theHeight),
 						new Rectangle(0,theHeight*tileOffset,theWidth,theHeight),
 						GraphicsUnit.Pixel);
+			g.Dispose();
 		}
 	}
 
@@ -240,8 +241,10 @@ namespace RalvoVo
                 Bitmap tempTileBitMap = new Bitmap(tileWidth, tileHeight);
                 Graphics g = Graphics.FromImage(tempTileBitMap);
                 g.DrawImage(tTileBitmap, r, 0, i * tileHeight, tileWidth, tileHeight, GraphicsUnit.Pixel);
+                g.Dispose();
                 tiles.Add(tempTileBitMap);
             }
+            tTileBitmap.Dispose();
         }
 
         /// <summary>

@@ -260,6 +260,7 @@ namespace RalvoVo
             defs = mapToCopy.defs;
             ParTime = mapToCopy.ParTime;
             WaterLevel = mapToCopy.WaterLevel;
+            ShowWater = mapToCopy.ShowWater;
             mapTitle = mapToCopy.mapTitle;
             mapAuthor = mapToCopy.mapAuthor;
             this.tiles = new byte[XSize, YSize];
@@ -366,7 +367,7 @@ namespace RalvoVo
                     {
                         // Writes the tileNumber of the tile definition for each cell, not the raw
                         // cell byte. A cell with no matching definition throws, which the catch
-                        // below reports.
+                        // below reports before the save stops and returns false.
                         w.Write(defs.GetTile(tiles[i, j]).tileNumber);
                     }
                 }
@@ -376,6 +377,8 @@ namespace RalvoVo
                 string s = string.Format("Error writing tile {0},{1}\r\nmap = {2}x{3}",
                     i, j, XSize, YSize);
                 MessageBox.Show(s);
+                w.Close();
+                return false;
             }
             w.Write(WaterLevel);
             w.Write(ParTime);

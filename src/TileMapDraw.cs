@@ -65,7 +65,8 @@ namespace RalvoVo
             if (ShowWater && waterTop < rect.Bottom)
             {
                 dRect2 = new Rectangle(0, (waterTop - rect.Y) * tileHeight, dRect.Width, (rect.Bottom - waterTop) * tileHeight);
-                g.FillRectangle(new SolidBrush(Color.FromArgb(100, 0, 64, 255)), dRect2);
+                using (SolidBrush water = new SolidBrush(Color.FromArgb(100, 0, 64, 255)))
+                    g.FillRectangle(water, dRect2);
             }
 
             if (showGrid)
@@ -75,6 +76,7 @@ namespace RalvoVo
                     g.DrawLine(gridPen, x * tileWidth, 0, x * tileWidth, dRect.Height);
                 for (int y = 0; y <= rect.Height; y++)
                     g.DrawLine(gridPen, 0, y * tileHeight, dRect.Width, y * tileHeight);
+                gridPen.Dispose();
             }
         }
 

@@ -65,7 +65,7 @@ namespace RalvoVo
 		public Bitmap GetBitmap(BorderTypes BorderStatus) {
 			// Check if Normal Tile
 			if (AvailableBorders == BorderTypes.None) {
-				return normalTile.theBitmap;
+				return normalTile == null ? null : normalTile.theBitmap;
 			}
 			if (((BorderStatus & BorderTypes.Top) == BorderTypes.Top) && (TopTile != null)) {
 				return TopTile.theBitmap;
@@ -79,7 +79,7 @@ namespace RalvoVo
 			if (((BorderStatus & BorderTypes.Right) == BorderTypes.Right) && (RightTile != null)) {
 				return RightTile.theBitmap;
 			}
-			return normalTile.theBitmap;
+			return normalTile == null ? null : normalTile.theBitmap;
 		}
 	}
 }

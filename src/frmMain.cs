@@ -428,7 +428,7 @@ namespace RalvoVo
 			this.parTimeBox.AllowSpace = false;
 			this.parTimeBox.HideSelection = false;
 			this.parTimeBox.Location = new System.Drawing.Point(80, 56);
-			this.parTimeBox.MaxValue = 65535;
+			this.parTimeBox.MaxValue = 32767;
 			this.parTimeBox.MinValue = 0;
 			this.parTimeBox.Name = "parTimeBox";
 			this.parTimeBox.Size = new System.Drawing.Size(168, 20);
@@ -939,6 +939,7 @@ namespace RalvoVo
 				tile++;
 
 			}
+			textBox.Dispose();
 			// Tile rows are 48 pixels tall and offset by the scroll position. The red frame marks
 			// the left-button tile.
 			Rectangle srcDraw = new Rectangle(0, (drawTile - tileScrollBar.Value) * 48, 47, 47);
@@ -1321,7 +1322,10 @@ namespace RalvoVo
 				return;
 			
 			// Each entry moves down one slot, and whatever was in the last of the 10 slots is
-			// dropped.
+			// dropped, from the File menu too.
+			MenuItem dropped = MRUMenuItems[MRUMenuItems.Length - 1];
+			if(dropped != null && FileMenu.MenuItems.Contains(dropped))
+				FileMenu.MenuItems.Remove(dropped);
 			for(int i = MRUMenuItems.Length - 1; i > 0; i--){
 				MRUMenuItems[i] = MRUMenuItems[i-1];
 			}
@@ -1892,7 +1896,7 @@ namespace RalvoVo
 		}
 
 		private void parTimeBox_TextChanged(object sender, System.EventArgs e) {
-			tMap.ParTime = (short)parTimeBox.IntValue;
+			tMap.ParTime = (short)Math.Min(parTimeBox.IntValue, Int16.MaxValue);
 
 			tMap.changed = true;
 			UpdateChanged();
@@ -1915,11 +1919,12 @@ namespace RalvoVo
 		
 		private void frmMain_Closing(object sender, System.ComponentModel.CancelEventArgs e) {
 			if(tMap.changed){
-				// Choosing Yes always goes through the Save As dialog, and Cancel keeps the window
-				// open.
+				// Choosing Yes always goes through the Save As dialog. Cancel, or a Save As that is
+				// cancelled or fails, keeps the window open.
 				DialogResult decision = MessageBox.Show("Save changes before closing?", "Really Close?", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
 				if(decision == DialogResult.Yes){
 					File_SaveAs_Click(sender, e);
+					e.Cancel = tMap.changed;
 				}
 				else if(decision == DialogResult.Cancel){
 					e.Cancel = true;

@@ -516,10 +516,11 @@ namespace RalvoVo
 	{
 		private bool allowSpace = false;
 		/// <summary>
-		/// The getter returns 0 for empty text and throws if the text is not an integer. The setter
-		/// clamps into MinValue..MaxValue, e.g. 1500 with a range of 1..999 gives 999.
+		/// The getter drops any fraction, e.g. "12.7" gives 12, and returns 0 for empty text or
+		/// text that is not a number. The setter clamps into MinValue..MaxValue, e.g. 1500 with a
+		/// range of 1..999 gives 999.
 		/// </summary>
-		public int IntValue {get{if(Text.Length>0)return Int32.Parse(Text); return 0;} set{Text = Math.Max(Math.Min(MaxValue, value), MinValue).ToString();} }
+		public int IntValue {get{decimal number; Decimal.TryParse(Text, out number); return (int)Math.Min(number, Int32.MaxValue);} set{Text = Math.Max(Math.Min(MaxValue, value), MinValue).ToString();} }
 		public decimal DecimalValue {get{return Decimal.Parse(Text);}}
 		public bool AllowSpace{get{return allowSpace;}set{allowSpace = value;}}
 		int minValue=0, maxValue=100;
@@ -555,8 +556,6 @@ namespace RalvoVo
 
 			string keyInput = e.KeyChar.ToString();
 		
-			// The decimal and group separators pass the filter, so the text can end up unparseable
-			// by IntValue.
 			if (Char.IsDigit(e.KeyChar))
 			{
 				// Digits are OK

@@ -63,6 +63,9 @@ namespace RalvoVo.Tests
 
 			TileType topOnly = new TileType("Top", pictures[0], pictures[1], null, null, null, false, 1, 't', 0, "");
 			Assert.AreSame(pictures[0].theBitmap, topOnly.GetBitmap(TileType.BorderTypes.Left));
+
+			Assert.IsNull(new TileType("None", null, null, null, null, null, false, 2, 'n', 0, "").GetBitmap(TileType.BorderTypes.None));
+			Assert.IsNull(new TileType("TopNone", null, pictures[1], null, null, null, false, 3, 'o', 0, "").GetBitmap(TileType.BorderTypes.Left));
 		}
 
 		[Test]
@@ -122,6 +125,21 @@ namespace RalvoVo.Tests
 		}
 
 		[Test]
+		public void SaveOfACellWithNoTileDefinitionFailsAndKeepsTheMapChanged()
+		{
+			File.WriteAllText("gap.txt", "GRAPHIC 16 16 Tiles.png 0 SkyPic\nTILE Sky SkyPic NULL NULL NULL NULL NO 0 's' 0 Sky\nTILE Broken\n");
+			TileDefinitions gapDefs = new TileDefinitions();
+			gapDefs.Load("gap.txt");
+			TileMap map = new TileMap(2, 2, gapDefs);
+			map[1, 1] = 1;
+			string message = null;
+			OnDialog(delegate(Form d) { message = MessageText(d); d.Close(); });
+			Assert.IsFalse(map.SaveMapB("gap.ram"));
+			StringAssert.StartsWith("Error writing tile 1,1", message);
+			Assert.IsTrue(map.changed);
+		}
+
+		[Test]
 		public void FloodFillStopsAtOtherTilesAndLeavesTheSameTile()
 		{
 			TileMap map = new TileMap(6, 4, defs);
@@ -158,12 +176,15 @@ namespace RalvoVo.Tests
 			TileMap.ClearUndos(map);
 			map[0, 0] = 1;
 			map.mapTitle = "Cave";
+			map.ShowWater = false;
 			TileMap.AddUndoLevel(map);
 			map[0, 0] = 2;
 			TileMap.AddUndoLevel(map);
 			map[0, 0] = 4;
 
-			Assert.AreEqual("Cave", TileMap.Undo().mapTitle);
+			TileMap back = TileMap.Undo();
+			Assert.AreEqual("Cave", back.mapTitle);
+			Assert.IsFalse(back.ShowWater);
 			Assert.AreEqual(0, TileMap.Undo()[0, 0]);
 			Assert.IsNull(TileMap.Undo());
 			Assert.AreEqual(1, TileMap.Redo()[0, 0]);
@@ -240,6 +261,8 @@ namespace RalvoVo.Tests
 			box.Text = "0";
 			Call(box, "OnValidating", new CancelEventArgs());
 			Assert.AreEqual("1", box.Text);
+			box.Text = "12.7";
+			Assert.AreEqual(12, box.IntValue);
 
 			KeyPressEventArgs letter = new KeyPressEventArgs('a');
 			KeyPressEventArgs digit = new KeyPressEventArgs('7');

@@ -262,6 +262,13 @@ namespace RalvoVo.Tests
 			Assert.AreEqual("Save changes before closing?", message);
 			Assert.IsFalse(editor.IsDisposed);
 			Assert.IsTrue(editor.Visible);
+
+			// Yes, then a cancelled Save As, keeps the window and its changes.
+			OnDialog(delegate(Form d) { OnDialog(delegate(Form save) { save.Close(); }); Press(d, "Yes"); });
+			editor.Close();
+			Assert.IsFalse(editor.IsDisposed);
+			Assert.IsTrue(editor.Visible);
+			Assert.AreEqual(0, Saved(path)[6, 6]);
 		}
 
 		[Test]
