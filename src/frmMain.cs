@@ -929,17 +929,17 @@ namespace RalvoVo
 			
 			
 			
-			System.Drawing.Font textBox = new Font("Arial Black", 12);
+			System.Drawing.Font numberFont = new Font("Arial Black", 12);
 			tile = (byte)tileScrollBar.Value;
 			while(tile < tileDefs.NumTileTypes){
 				TileType t = tileDefs.GetTile(tile);
 				int relTile = tile - tileScrollBar.Value;
 				e.Graphics.DrawImage(t.GetBitmap(TileType.BorderTypes.Top), 0, relTile * 48, 48, 48);
-				e.Graphics.DrawString(string.Format("{0}", tile), textBox, Brushes.Blue, 0, relTile * 48);
+				e.Graphics.DrawString(string.Format("{0}", tile), numberFont, Brushes.Blue, 0, relTile * 48);
 				tile++;
 
 			}
-			textBox.Dispose();
+			numberFont.Dispose();
 			// Tile rows are 48 pixels tall and offset by the scroll position. The red frame marks
 			// the left-button tile.
 			Rectangle srcDraw = new Rectangle(0, (drawTile - tileScrollBar.Value) * 48, 47, 47);
