@@ -1198,8 +1198,6 @@ namespace RalvoVo
 		private void SelectUp(System.Windows.Forms.MouseEventArgs e){
 			draggingSelect = false;
 
-			Rectangle tileRect = new Rectangle(0, 0, (int)Math.Floor(tileDefs.XSize * tMap.zoomLevel), (int)Math.Floor(tileDefs.YSize * tMap.zoomLevel));
-			
 			Rectangle selRect;
 			
 			selRect = new Rectangle();
@@ -1749,7 +1747,7 @@ namespace RalvoVo
 					else
 					{
 						// At the top edge, the Up key beeps instead of scrolling.
-						MessageBeep(0);
+						MessageBeep((uint)BeepTypes.Ok);
 					}
 				}
 				
