@@ -89,7 +89,7 @@ namespace RalvoVo
 			mainRegion . Union(newPath);
 
 			GraphicsPath widePath = (GraphicsPath)newPath . Clone();
-			widePath.Widen(new Pen(Color.Black, (float)outlineWidth * 2));
+			widePath.Widen(new Pen(Color.Black, outlineWidth * 2));
 
 			wideRegion . Union(newPath);
 			wideRegion.Union(widePath);

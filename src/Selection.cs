@@ -79,7 +79,7 @@ namespace RalvoVo
             // The drawn tile is half a tile larger than the step between tiles before zoom, so
             // neighbours overlap slightly. At XSize 16 and zoom 2 each tile is 33 wide but placed
             // every 32.
-            Rectangle rect = new Rectangle(0, 0, (int)Math.Floor((tileDefs.XSize + 0.5f) * (float)(mapData.zoomLevel)), (int)Math.Floor((tileDefs.YSize + 0.5f) * (float)mapData.zoomLevel));
+            Rectangle rect = new Rectangle(0, 0, (int)Math.Floor((tileDefs.XSize + 0.5f) * mapData.zoomLevel), (int)Math.Floor((tileDefs.YSize + 0.5f) * mapData.zoomLevel));
             for (int x = 0; x < Width; x++)
             {
                 for (int y = 0; y < Height; y++)
@@ -87,8 +87,8 @@ namespace RalvoVo
                     if (SelectionData[x, y] != 255)
                     {
                         // Tile positions subtract ScrollX/ScrollY, as the region methods do.
-                        rect.X = (int)Math.Floor((double)((x + offsetX - mapData.ScrollX) * (tileDefs.XSize * mapData.zoomLevel)));
-                        rect.Y = (int)Math.Floor((double)((y + offsetY - mapData.ScrollY) * (tileDefs.YSize * mapData.zoomLevel)));
+                        rect.X = (int)Math.Floor((x + offsetX - mapData.ScrollX) * (tileDefs.XSize * mapData.zoomLevel));
+                        rect.Y = (int)Math.Floor((y + offsetY - mapData.ScrollY) * (tileDefs.YSize * mapData.zoomLevel));
                         g.DrawImage(tileDefs.GetTile(SelectionData[x,y]).GetBitmap(TileType.BorderTypes.None),rect);
                         if(showGrid)
                         using (Pen gridPen = new Pen(Color.FromArgb(50,128,128,128)))
@@ -241,7 +241,7 @@ namespace RalvoVo
         }
         public Region GetMainRegion()
         {
-            Rectangle temp = new Rectangle(0, 0, (int)Math.Floor((double)(tileDefs.XSize * mapData.zoomLevel)), (int)Math.Floor((double)(tileDefs.YSize * mapData.zoomLevel)));
+            Rectangle temp = new Rectangle(0, 0, (int)Math.Floor(tileDefs.XSize * mapData.zoomLevel), (int)Math.Floor(tileDefs.YSize * mapData.zoomLevel));
             OutlineablePath path = new OutlineablePath(1);
             for (int x = 0; x < Width; x++)
             {
@@ -264,7 +264,7 @@ namespace RalvoVo
 
         public Region GetOutlineRegion(int lineWidth)
         {
-            Rectangle temp = new Rectangle(0, 0, (int)Math.Floor((double)(tileDefs.XSize * mapData.zoomLevel)), (int)Math.Floor((double)(tileDefs.YSize * mapData.zoomLevel)));
+            Rectangle temp = new Rectangle(0, 0, (int)Math.Floor(tileDefs.XSize * mapData.zoomLevel), (int)Math.Floor(tileDefs.YSize * mapData.zoomLevel));
             OutlineablePath path = new OutlineablePath(lineWidth);
             for (int x = 0; x < Width; x++)
             {
