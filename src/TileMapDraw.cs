@@ -33,6 +33,9 @@ namespace RalvoVo
                 for (int y = rect.Top; y < rect.Bottom; y++)
                 {
                     byte tile = tiles[x, y];
+                    // A cell with no tile definition keeps the sky background filled above.
+                    if (tile >= defs.NumTileTypes)
+                        continue;
                     // A side gets its border when the neighbour on that side is another tile type.
                     TileType.BorderTypes borders = TileType.BorderTypes.None;
                     if (y > 0 && tiles[x, y - 1] != tile)
@@ -90,7 +93,8 @@ namespace RalvoVo
             {
                 for (int j = 0; j < YSize; j++)
                 {
-                    tileCounts[tiles[i, j]]++;
+                    if (tiles[i, j] < defs.NumTileTypes)
+                        tileCounts[tiles[i, j]]++;
                 }
             }
         }

@@ -229,6 +229,24 @@ namespace RalvoVo.Tests
 			DataObject drop = new DataObject(DataFormats.FileDrop, new string[] { MakeMap("dropped.ram", 0) });
 			Call(editor, "DrawPanel_DragDrop", editor, new DragEventArgs(drop, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
 			StringAssert.EndsWith("dropped.ram - Rudolf AvengEd", editor.Text);
+
+			// Cell (2,3), after the 7 header bytes and two 10-cell columns, gets tile 5, past the
+			// shipped tile numbers 0 to 4.
+			string past = MakeMap("past.ram", 0);
+			byte[] bytes = File.ReadAllBytes(past);
+			bytes[7 + 2 * 10 + 3] = 5;
+			File.WriteAllBytes(past, bytes);
+			Open(past);
+			Assert.AreEqual(5, Map(editor)[2, 3]);
+			StringAssert.Contains("Start: 1\r\n", Get<TextBox>(editor, "countBox").Text);
+			using (Bitmap b = new Bitmap(200, 200))
+			{
+				Call(editor, "DrawPanel_Paint", editor, new PaintEventArgs(Graphics.FromImage(b), new Rectangle(0, 0, 200, 200)));
+				Assert.AreEqual(Color.FromArgb(178, 222, 235), b.GetPixel(2 * 16 + 8, 3 * 16 + 8));
+			}
+			OnDialog(delegate(Form d) { message = MessageText(d); d.Close(); });
+			Click(editor, "File_SaveB_Click");
+			StringAssert.StartsWith("Error writing tile 2,3", message);
 		}
 
 		[Test]
