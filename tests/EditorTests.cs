@@ -242,7 +242,7 @@ namespace RalvoVo.Tests
 			using (Bitmap b = new Bitmap(200, 200))
 			{
 				Call(editor, "DrawPanel_Paint", editor, new PaintEventArgs(Graphics.FromImage(b), new Rectangle(0, 0, 200, 200)));
-				Assert.AreEqual(Color.FromArgb(178, 222, 235), b.GetPixel(2 * 16 + 8, 3 * 16 + 8));
+				Assert.AreEqual(Get<SolidBrush>(Map(editor), "skyColour").Color, b.GetPixel(2 * 16 + 8, 3 * 16 + 8));
 			}
 			OnDialog(delegate(Form d) { message = MessageText(d); d.Close(); });
 			Click(editor, "File_SaveB_Click");
